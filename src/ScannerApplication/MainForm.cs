@@ -39,6 +39,9 @@ namespace ScannerApplication
             this.availableScanners.AddRange( twainhandler.GetInstalledScanners() );
             this.availableScanners.AddRange( wiahandler.GetInstalledScanners() );
 
+            // LogHub_LogItemAvailable uses BeginInvoke, which needs the handle before the server logs
+            this.CreateHandle();
+
             this.webSocketServer = new WebSocketServer();
             ScannerCommandQueue.CommandAvailable += OnCommandAvailable;
             LogHub.LogItemAvailable += LogHub_LogItemAvailable;
@@ -86,7 +89,7 @@ namespace ScannerApplication
         {
             if ( !this.allowClose && e.CloseReason == CloseReason.UserClosing )
             {
-                if ( this.selectedScanner != null && this.selectedScanner.ScannerDriverType != ScannerDriverTypes.Unknown )
+                if ( this.selectedScanner != null && this.selectedScanner.ScannerDriverType != ScannerDriverTypes.UKJENT )
                 {
                     this.Hide();
                 }
@@ -243,7 +246,7 @@ namespace ScannerApplication
 
         private void UpdateView()
         {
-            if ( this.selectedScanner != null && this.selectedScanner.ScannerDriverType != ScannerDriverTypes.Unknown )
+            if ( this.selectedScanner != null && this.selectedScanner.ScannerDriverType != ScannerDriverTypes.UKJENT )
             {
                 this.closeButton.Enabled = true;
                 this.scanSourcesLabel.Text = "Valgt scanner:";
