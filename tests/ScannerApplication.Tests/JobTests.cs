@@ -197,9 +197,9 @@ namespace ScannerApplication.Tests
     }
 
     [Fact]
-    public void WiaScannerIsListedChosenAndScanned()
+    public void WiaScannerIsListedChosenAndItsFirstPageScanned()
     {
-      program.AddScanner("wia", "Foto", new Size(300, 200));
+      program.AddScanner("wia", "Foto", new Size(300, 200), new Size(40, 50));
       program.Start();
       program.Choose("Foto (WIA)");
       Assert.Equal(ScannerDriverTypes.WIA, RegistryHandler.GetScannerInfo().ScannerDriverType);
