@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using WebSocketsCmd.Server.Serialization;
 using Xunit;
@@ -17,14 +18,14 @@ namespace ScannerApplication.Tests
     }
 
     [Fact]
-    public void FailedUploadIsLoggedNotThrown()
+    public async Task FailedUploadIsLoggedNotThrown()
     {
       string logged = null;
       Action<string> log = item => logged = item;
       LogHub.LogItemAvailable += log;
       try
       {
-        Utilities.UploadString("AAAA", "1", "http://127.0.0.1:" + TestProgram.FreePort() + "/").Wait();
+        await Utilities.UploadString("AAAA", "1", "http://127.0.0.1:" + TestProgram.FreePort() + "/");
       }
       finally
       {

@@ -27,20 +27,20 @@ namespace ScannerApplication.Tests
   /// </summary>
   public sealed class TestProgram : IDisposable
   {
-    public readonly string ScannerDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    private readonly string scannerDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     public MainForm Form;
     private Thread thread;
     private ClientWebSocket socket;
 
     public TestProgram()
     {
-      Environment.SetEnvironmentVariable("SCANNER_STANDIN_DIR", ScannerDir);
+      Environment.SetEnvironmentVariable("SCANNER_STANDIN_DIR", scannerDir);
       Registry.CurrentUser.DeleteSubKeyTree(@"Software\QUANENIX AS", false);
     }
 
     public string AddScanner(string kind, string name, params Size[] pages)
     {
-      string folder = Path.Combine(ScannerDir, kind, name);
+      string folder = Path.Combine(scannerDir, kind, name);
       Directory.CreateDirectory(folder);
       for (int i = 0; i < pages.Length; i++)
       {
