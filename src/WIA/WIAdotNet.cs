@@ -25,9 +25,10 @@ namespace WIA
 
     /// <summary>
     /// Only the members actually called are declared; DispId values must match the WIA dispatch
-    /// IDs, since calls go by these numbers.
+    /// IDs. An interface whose declared members skip some of its first ones is called through
+    /// IDispatch, by these numbers, since a vtable call would hit another member's slot.
     /// </summary>
-    [ComImport, Guid("B4760F13-D9F3-4DF8-94B5-D225F86EE9A1")]
+    [ComImport, Guid("B4760F13-D9F3-4DF8-94B5-D225F86EE9A1"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ICommonDialog
     {
         [DispId(3)]
@@ -79,7 +80,7 @@ namespace WIA
         Device Connect();
     }
 
-    [ComImport, Guid("3714EAC4-F413-426B-B1E8-DEF2BE99EA55")]
+    [ComImport, Guid("3714EAC4-F413-426B-B1E8-DEF2BE99EA55"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Device
     {
         [DispId(4)]
@@ -118,7 +119,7 @@ namespace WIA
         object Value { [return: MarshalAs(UnmanagedType.Struct)] get; }
     }
 
-    [ComImport, Guid("F4243B65-3F63-4D99-93CD-86B6D62C5EB2")]
+    [ComImport, Guid("F4243B65-3F63-4D99-93CD-86B6D62C5EB2"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ImageFile
     {
         [DispId(3)]
@@ -128,7 +129,7 @@ namespace WIA
     /// <summary>
     /// BinaryData holds the bytes as a byte array.
     /// </summary>
-    [ComImport, Guid("696F2367-6619-49BD-BA96-904DC2609990")]
+    [ComImport, Guid("696F2367-6619-49BD-BA96-904DC2609990"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Vector
     {
         [DispId(4)]
