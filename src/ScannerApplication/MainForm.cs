@@ -124,6 +124,8 @@ namespace ScannerApplication
                 case ScannerCommands.StartScan:
                     if ( !this.isBusy )
                     {
+                        // Busy from here, so a second StartScan before the scan begins is ignored
+                        this.isBusy = true;
                         var startscancommand = ( StartScanCommand ) command;
 
                         this.identifier = startscancommand.Identifier.ToString();
@@ -181,6 +183,8 @@ namespace ScannerApplication
                             imageString = Convert.ToBase64String( bytes );
                         }
 
+                        image.Dispose();
+
                         Task.Run( async () =>
                         {
                             await Utilities.UploadString( imageString, this.identifier, this.hostName );
@@ -201,6 +205,7 @@ namespace ScannerApplication
                 this.allowVisible = true;
                 this.Show();
                 this.BringToFront();
+                this.isBusy = false;
             }
 
             Task.Run( async () =>
