@@ -21,13 +21,14 @@ namespace ScannerApplication
 
     public static void SetScannerInfo(ScannerInfo scannerInfo)
     {
-      // CreateSubKey opens the key if it exists, so saving overwrites the previous choice; the
-      // keys are never disposed.
+      // CreateSubKey opens the key if it exists, so saving overwrites the previous choice.
       RegistryKey k = Registry.CurrentUser.CreateSubKey(RegistryHandler.baseKey);
       RegistryKey k2 = k.CreateSubKey("ScannerInfo");
       k2.SetValue("ScannerDriverType", scannerInfo.ScannerDriverType, RegistryValueKind.DWord);
       k2.SetValue("ScannerDeviceName", scannerInfo.Name != null ? scannerInfo.Name : string.Empty, RegistryValueKind.String);
       k2.SetValue("WiaDeviceId", scannerInfo.WiaDeviceId != null ? scannerInfo.WiaDeviceId : string.Empty, RegistryValueKind.String);
+      k2.Close();
+      k.Close();
     }
     
     public static ScannerInfo GetScannerInfo()
@@ -47,7 +48,9 @@ namespace ScannerApplication
           // Missing values read back as empty strings, so Name is never null once the key exists.
           scannerInfo.Name = k2.GetValue("ScannerDeviceName", string.Empty).ToString();
           scannerInfo.WiaDeviceId = k2.GetValue("WiaDeviceId", string.Empty).ToString();
+          k2.Close();
         }
+        k.Close();
       }
       return scannerInfo;
     }
