@@ -178,9 +178,7 @@ namespace ScannerApplication
                         {
                             Utilities.Save( image, 1200, 1200, 100, stream );
 
-                            var bytes = stream.ToArray();
-
-                            imageString = Convert.ToBase64String( bytes );
+                            imageString = Convert.ToBase64String( stream.ToArray() );
                         }
 
                         image.Dispose();
@@ -230,8 +228,6 @@ namespace ScannerApplication
 
         private bool CheckScannerAvailability( ScannerInfo scannerInfo )
         {
-            bool result = false;
-
             IScannerInterface operations = null;
 
             switch ( scannerInfo.ScannerDriverType )
@@ -244,9 +240,7 @@ namespace ScannerApplication
                     break;
             }
 
-            result = operations != null ? operations.CheckScannerAvailability( scannerInfo ) : false;
-
-            return result;
+            return operations != null && operations.CheckScannerAvailability( scannerInfo );
         }
 
         private void UpdateView()
