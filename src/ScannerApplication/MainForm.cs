@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ScannerApplication.Properties;
 using ScannerApplication.WebSocketsServer;
 using System.Diagnostics;
 using WebSocketsCmd.Server.Commands;
