@@ -7,9 +7,10 @@ using Xunit;
 namespace ScannerApplication.Tests
 {
   /// <summary>
-  /// Error paths the jobs rest on. Save's scaling rule is checked by the TWAIN upload job.
+  /// Error paths of the command reader and the upload. Save's scaling is checked by the TWAIN
+  /// upload test.
   /// </summary>
-  public class RuleTests
+  public class ErrorPathTests
   {
     [Fact]
     public void MessageNamingNoKnownCommandIsRejected()

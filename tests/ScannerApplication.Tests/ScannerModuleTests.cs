@@ -12,9 +12,9 @@ using Xunit;
 namespace ScannerApplication.Tests
 {
   /// <summary>
-  /// The jobs a user does, each through the program as MainForm joins its parts.
+  /// What a user does, each through the program as MainForm joins its parts.
   /// </summary>
-  public class JobTests : IDisposable
+  public class ScannerModuleTests : IDisposable
   {
     private readonly TestProgram program = new TestProgram();
     private readonly TestWebApplication web = new TestWebApplication();
