@@ -38,7 +38,7 @@ namespace WebSocketsCmd.Server.Commands
       return null;
     }
 
-    //Den thread-safe messageQueue:
+    //Den thread-safe kommandokøen:
     private static ConcurrentQueue<ScannerCommand> commands = new ConcurrentQueue<ScannerCommand>();
 
     //Hendelsen som utløses når en melding kommer.
